@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class FastShadow : MonoBehaviour 
+{
+    void Start () 
+    {
+    }
+	
+   
+    void Update () 
+    {
+	}
+}
