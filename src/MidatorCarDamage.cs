@@ -111,9 +111,7 @@ public class MidatorCarDamage : MonoBehaviour
 
             for (int i = 0; i < collision.contacts.Length; i++)
             {
-                // Uses the first contact point for every contact, so all contacts share one
-                // direction to the car centre.
-                Vector3 impactDir = transform.position - collision.contacts[0].point;
+                Vector3 impactDir = transform.position - collision.contacts[i].point;
                 // Speed times the cosine between the contact normal and that direction. A negative
                 // result becomes zero in the Clamp01 below.
                 float power = relVel.magnitude * Vector3.Dot(collision.contacts[i].normal, impactDir.normalized);
