@@ -26,6 +26,9 @@ namespace UnityEngine
 
 		public static void Resource(string path, Object asset) => Resources.assets[path] = asset;
 
+		// The components of type T on the active objects of the level, in the order they were made.
+		public static IEnumerable<T> Active<T>() where T : Component => all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>());
+
 		// Ends every object not kept and builds the named level; Awake follows once it is all there.
 		public static void Load(string name)
 		{
