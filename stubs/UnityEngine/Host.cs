@@ -40,12 +40,14 @@ namespace UnityEngine
 			foreach (var g in all.Where(g => g.transform.parent == null).ToList()) g.Wake();
 		}
 
-		// A fresh start: no objects, no saved prefs, the clock and the random seed at zero.
+		// A fresh start: no objects, no saved prefs or input, the clock and the random seed at zero.
 		public static void Reset()
 		{
 			foreach (var g in all.Where(g => g.transform.parent == null).ToList()) g.End();
 			PlayerPrefs.values.Clear();
 			Input.axes.Clear();
+			Input.acceleration = Vector3.zero;
+			Application.platform = RuntimePlatform.LinuxPlayer;
 			Time.time = 0;
 			Random.rng = new System.Random(1);
 			pendingLevel = null;
