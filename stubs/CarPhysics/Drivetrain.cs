@@ -48,7 +48,8 @@ public class Drivetrain : MonoBehaviour
 			else if (autoReverse && gear >= 1 && brake > 0 && throttle == 0 && Mathf.Abs(v) < 0.5f) Shift(0);
 			else if (autoReverse && gear == 0 && throttle > 0 && Mathf.Abs(v) < 0.5f) Shift(2);
 		}
-		float accel = running ? gas * powerMultiplier * 2.5f * gearRatios[gear] : 0;
+		// The engine's own limiter: no drive at maxRPM.
+		float accel = running && rpm < maxRPM ? gas * powerMultiplier * 2.5f * gearRatios[gear] : 0;
 		float slow = stop * 10f + 0.0004f * v * v + 0.1f;
 		float nv = v + accel * Time.deltaTime;
 		nv = nv > 0 ? Mathf.Max(0, nv - slow * Time.deltaTime) : Mathf.Min(0, nv + slow * Time.deltaTime);
