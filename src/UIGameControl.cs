@@ -38,17 +38,68 @@ public class UIGameControl : MonoBehaviour
 	}
 
 	// buttons event handlers
-	public void ThrottleDown() { ax.throttle_pedal = true; }
-	public void ThrottleUp() { ax.throttle_pedal = false; }
-	public void BrakeDown() { ax.brake_pedal = true; }
-	public void BrakeUp() { ax.brake_pedal = false; }
-	public void LeftDown() { ax.left_pressed = true; }
-	public void LeftUp() { ax.left_pressed = false; }
-	public void RightDown() { ax.right_pressed = true; }
-	public void RightUp() { ax.right_pressed = false; }
-	public void GearUp() { ax.gearDelta = 1; }
-	public void GearDown() { ax.gearDelta = -1; }
-	public void LightsClick() { ax.NeedSwitchLight = true; }
-	public void ViewClick() { gcam.SwitchView(); }
-	public void ReplayClick() { hw.ReplayClick(); }
+	public void ThrottleDown()
+	{
+		ax.throttle_pedal = true;
+	}
+
+	public void ThrottleUp()
+	{
+		ax.throttle_pedal = false;
+	}
+
+	public void BrakeDown()
+	{
+		ax.brake_pedal = true;
+	}
+
+	public void BrakeUp()
+	{
+		ax.brake_pedal = false;
+	}
+
+	public void LeftDown()
+	{
+		ax.left_pressed = true;
+	}
+
+	public void LeftUp()
+	{
+		ax.left_pressed = false;
+	}
+
+	public void RightDown()
+	{
+		ax.right_pressed = true;
+	}
+
+	public void RightUp()
+	{
+		ax.right_pressed = false;
+	}
+
+	public void GearUp()
+	{
+		ax.gearDelta = 1;
+	}
+
+	public void GearDown()
+	{
+		ax.gearDelta = -1;
+	}
+
+	public void LightsClick()
+	{
+		ax.NeedSwitchLight = true;
+	}
+
+	public void ViewClick()
+	{
+		gcam.SwitchView();
+	}
+
+	public void ReplayClick()
+	{
+		hw.ReplayClick();
+	}
 }
