@@ -171,9 +171,8 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		internal GameObject gameObjectField;
 		internal bool awake;
-		public GameObject gameObject { get => gameObjectField; internal set => gameObjectField = value; }
+		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
