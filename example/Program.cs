@@ -23,8 +23,8 @@ public static class Program
 		while ((line = Console.ReadLine()) != null)
 		{
 			string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			if (w.Length == 2 && w[0] == "wait")
-				Host.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
+			if (w.Length == 2 && w[0] == "wait" && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+				Host.Run(seconds);
 			else if (w.Length == 3 && w[0] == "tap" && GameObject.Find(w[1]))
 				GameObject.Find(w[1]).SendMessage(w[2]);
 			else if (w.Length > 0)
@@ -33,8 +33,10 @@ public static class Program
 		}
 	}
 
+	// As in Unity, the scripts that are new get their Start before the screen is drawn, and so before the next tap.
 	static void PrintScreen()
 	{
+		Host.StartPending();
 		var texts = Host.Active<Behaviour>().Select(b => b is Text t ? t.text : b is TextFxNative f ? f.Text : "").Where(s => s.Length > 0);
 		Console.WriteLine("[" + Application.loadedLevelName + "] " + string.Join(" | ", texts));
 	}

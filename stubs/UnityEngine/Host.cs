@@ -55,12 +55,18 @@ namespace UnityEngine
 
 		internal static void LoadLater(string name) => pendingLevel = name;
 
-		public static void Frame()
+		// Calls the pending Starts, also of objects made during those Starts.
+		public static void StartPending()
 		{
-			Time.deltaTime = Time.fixedDeltaTime;
 			List<MonoBehaviour> waiting;
 			while ((waiting = Running().Where(m => !m.started).ToList()).Count > 0)
 				foreach (var m in waiting.Where(m => !m.started && m.enabled && m.gameObject.activeInHierarchy)) { m.started = true; m.Call("Start"); }
+		}
+
+		public static void Frame()
+		{
+			Time.deltaTime = Time.fixedDeltaTime;
+			StartPending();
 			foreach (var m in Running()) m.Call("FixedUpdate");
 			Physics.Step(Time.fixedDeltaTime);
 			foreach (var m in Running()) m.Call("Update");
