@@ -237,8 +237,9 @@ public class AxisCarController : CarController
 				si_right = 0f;
 			}
 		}
-		// After a crash the steer buttons still ramp, but the rev stripe is no longer updated.
-		if (wasted)
+		// After a crash, or with no "way" in the scene, the steer buttons still ramp, but the rev
+		// stripe is not updated.
+		if (wasted || !isPlayable)
 		{
 			return;
 		}

@@ -56,8 +56,8 @@ public class GameCamera : MonoBehaviour {
 			break;
 		//outside car
 		case CameraMode.Outside:
-			tr.position = new Vector3(CamP2.position.x, Mathf.Max(CamP2.position.y, 0.1f), CamP2.position.z);
 			tr.position = CamP2.position;
+			tr.position = new Vector3(CamP2.position.x, Mathf.Max(CamP2.position.y, 0.1f), CamP2.position.z);
 			// A fixed factor of 0.5 closes half the remaining rotation gap each frame, so the
 			// smoothing depends on frame rate.
 			tr.rotation = Quaternion.Lerp(tr.rotation, CamP2.rotation, 0.5f);

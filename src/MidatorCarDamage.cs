@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -18,7 +19,7 @@ public class MidatorCarDamage : MonoBehaviour
     public Component[] BreakableAutoParts;
 
     private byte vDmg;
-    private byte[] vertIntegrity;
+    private Dictionary<MeshFilter, byte[]> vertIntegrity = new Dictionary<MeshFilter, byte[]>();
     public bool isOpponent;
     public bool isCop;
 
@@ -46,12 +47,12 @@ public class MidatorCarDamage : MonoBehaviour
         {
             var verts = mf.mesh.vertices;
             var colors = new Color32[verts.Length];
-            vertIntegrity = new byte[verts.Length];
+            vertIntegrity[mf] = new byte[verts.Length];
 
             for (var i = 0; i < verts.Length; i++)
             {
                 colors[i] = new Color32(255, 255, 255, 255);
-                vertIntegrity[i] = (byte)255;
+                vertIntegrity[mf][i] = (byte)255;
             }
             mf.mesh.colors32 = colors;
         }
@@ -130,11 +131,8 @@ public class MidatorCarDamage : MonoBehaviour
                 if (MassK > 1) MassK = 1 + (MassK - 1) * 0.2f;
                 if (MassK < 1) MassK = MassK + (1 - MassK) * 0.8f;
 
-                // Force is normalised to 0..1 by maxCollisionStrength, so power 25 with strength
-                // 50 gives 0.5. relVel/30 biases the push direction.
-                OnMeshForce(collision.contacts[i].point, Mathf.Clamp01((vel_adiust * power) / maxCollisionStrength), MassK, vel_adiust * relVel / 30);
-                // These checks run after the current contact is applied and stop the remaining
-                // contacts from being processed.
+                // These checks run before the current contact is applied and stop it and the
+                // remaining contacts from being processed.
                 if ((collision.contacts[i].thisCollider.name.Contains("Wheel")))
                 {
                     return;
@@ -151,6 +149,9 @@ public class MidatorCarDamage : MonoBehaviour
                 {
                     return;
                 }
+                // Force is normalised to 0..1 by maxCollisionStrength, so power 25 with strength
+                // 50 gives 0.5. relVel/30 biases the push direction.
+                OnMeshForce(collision.contacts[i].point, Mathf.Clamp01((vel_adiust * power) / maxCollisionStrength), MassK, vel_adiust * relVel / 30);
             }
         }
     }
@@ -179,9 +180,9 @@ public class MidatorCarDamage : MonoBehaviour
             if ((hw.car.transform.position - tr.position).sqrMagnitude < 180)//for LOD optimization
             {
 
-                // Receives the unclamped force, so maxForceToWaste can be above 1. Once wasted is
-                // set, no more fires spawn.
-                if (wasted == false) { ProcessForce(force); }
+                // Receives the unclamped force, so maxForceToWaste can be above 1. A contact with no
+                // force spawns no fire, and once wasted is set, no more fires spawn.
+                if (wasted == false && force > 0) { ProcessForce(force); }
                 force = Mathf.Clamp01(force);
                 foreach (MeshFilter mf in meshfilters)
                 {
@@ -209,40 +210,41 @@ public class MidatorCarDamage : MonoBehaviour
                             // flat push toward the car centre.
                             Vector3 impulse = ((relVel + Vector3.Slerp(impactDir, relToCenterDir, impactDirManipulator)).normalized) * deltaForce;
                            
-                            // The impulse is world-space, so it is rotated into local space before
-                            // moving the vertex.
-                            verts[i] += Quaternion.Inverse(transform.rotation) * impulse;
-                            // A deltaForce of 0.05 gives about 128, which leaves integrity at 127.
-                            vDmg = (byte)Mathf.RoundToInt(10.0f * deltaForce * 255);
+                            // The impulse is world-space, so it is rotated into the mesh's local space
+                            // before moving the vertex.
+                            verts[i] += Quaternion.Inverse(mf.transform.rotation) * impulse;
+                            // A deltaForce of 0.05 gives about 128, which leaves integrity at 127;
+                            // from 0.1 up it gives 255, which leaves 0.
+                            vDmg = (byte)Mathf.RoundToInt(Mathf.Clamp01(10.0f * deltaForce) * 255);
                             // Integrity only decreases, so the colour keeps the darkest value
                             // reached.
-                            if ((255 - vDmg) < vertIntegrity[i]) { vertIntegrity[i] = (byte)(255 - vDmg); }
-                            colors[i] = new Color32(vertIntegrity[i], vertIntegrity[i], vertIntegrity[i], 255);
+                            if ((255 - vDmg) < vertIntegrity[mf][i]) { vertIntegrity[mf][i] = (byte)(255 - vDmg); }
+                            colors[i] = new Color32(vertIntegrity[mf][i], vertIntegrity[mf][i], vertIntegrity[mf][i], 255);
                         }
                         
                     }
 
-                    //for specified Particle or any other point
-                    foreach (Transform Tr in OptionalPoints)
-                    {
-                        // Inside the per-mesh loop, so each optional point moves once for every
-                        // mesh filter.
-                        Vector3 impactDir = Tr.position - originPos;
-                        Vector3 relToCenterDir = transform.position - Tr.position;
-                        relToCenterDir.y = 0;
-                        if (impactDir.sqrMagnitude < sqrDemRange)
-                        {
-                            float processedForce = Mathf.Clamp01(impactDir.sqrMagnitude / sqrDemRange);
-                            float deltaForce = (force * (1 - processedForce)) * maxMoveDelta;
-
-                            Vector3 impulse = ((relVel + Vector3.Slerp(impactDir, relToCenterDir, impactDirManipulator)).normalized) * deltaForce;
-                            Tr.position += impulse;
-                        }
-                    }
                     mf.mesh.vertices = verts;
                     mf.mesh.colors32 = colors;
                     // Bounds are recomputed so culling follows the deformed shape.
                     mf.mesh.RecalculateBounds();
+                }
+                //for specified Particle or any other point
+                foreach (Transform Tr in OptionalPoints)
+                {
+                    // After the per-mesh loop, so each optional point moves once for every
+                    // force.
+                    Vector3 impactDir = Tr.position - originPos;
+                    Vector3 relToCenterDir = transform.position - Tr.position;
+                    relToCenterDir.y = 0;
+                    if (impactDir.sqrMagnitude < sqrDemRange)
+                    {
+                        float processedForce = Mathf.Clamp01(impactDir.sqrMagnitude / sqrDemRange);
+                        float deltaForce = (force * (1 - processedForce)) * maxMoveDelta;
+
+                        Vector3 impulse = ((relVel + Vector3.Slerp(impactDir, relToCenterDir, impactDirManipulator)).normalized) * deltaForce;
+                        Tr.position += impulse;
+                    }
                 }
             }
         }

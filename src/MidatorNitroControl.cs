@@ -33,8 +33,8 @@ public class MidatorNitroControl : MonoBehaviour
 
         StartColor = speed.defaultColor;
 
-        ne1 = new Color(0.15f, 0.329f, 255f, 1.0f);
-        ne2 = new Color(0.18f, 0.57f, 255f, 1.0f);
+        ne1 = new Color(0.15f, 0.329f, 1f, 1.0f);
+        ne2 = new Color(0.18f, 0.57f, 1f, 1.0f);
     }
 
 

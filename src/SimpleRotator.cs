@@ -21,7 +21,7 @@ public class SimpleRotator : MonoBehaviour
 	
 	void Update ()
 	{
-		// Spins about the world up axis, scaled by frame time.
-		tr.RotateAround(Vector3.up, Time.deltaTime * DegreesPerSecond);
+		// Spins about the world up axis, scaled by frame time; this overload takes radians.
+		tr.RotateAround(Vector3.up, Time.deltaTime * DegreesPerSecond * Mathf.Deg2Rad);
 	}
 }

@@ -106,8 +106,8 @@ public class Vehicle : MonoBehaviour {
 	
 	void FixedUpdate () {
 		if(valid){
-			// Speed is taken from the body, so it is never negative here.
-			speed = Mathf.Abs(rb.velocity.z);
+			// Speed is taken from the body along the driving direction, so it is negative in reverse.
+			speed = rb.velocity.z * direction;
 		
 			step++;
 			// Raycast and heading reset run only every sixth fixed step to limit physics queries.

@@ -181,7 +181,7 @@ public class Way : MonoBehaviour
             if (vehicles)
                 car.transform.position = new Vector3(GameObject.Find("vp1").transform.position.x, 0, 0) + Vector3.up;
             else
-                car.transform.position = new Vector3(GameObject.Find("CarStartPos").transform.position.x, 0, 0) + Vector3.up;
+                car.transform.position = new Vector3(GameObject.Find("vp1").transform.position.x, 0, 0) + Vector3.up;
         }
         ax = (AxisCarController)car.GetComponent(typeof(AxisCarController));
         dt = (Drivetrain)car.GetComponent(typeof(Drivetrain));
@@ -330,7 +330,7 @@ public class Way : MonoBehaviour
          }
          else
 		 {
-             DistanceI.Value = car.transform.position.z;
+             DistanceI.Value = car.transform.position.z - start_z;
 		 }
 		
 		// always
@@ -343,7 +343,7 @@ public class Way : MonoBehaviour
 		// Shows gear-1 over gearRatios.Length-2. With 7 ratios in gear 3 this reads "2 / 5".
 		t_gear.Text = Mathf.Round(dt.gear-1).ToString()+" / "+Mathf.Round(dt.gearRatios.Length-2).ToString();
 		// wayLength/1000 is integer division, so 200000 gives 200 and 250500 gives 250.
-		t_distance.Text = Mathf.Round(car.transform.position.z).ToString()+" / "+Mathf.Round(wayLength/1000).ToString()+" km";
+		t_distance.Text = Mathf.Round((car.transform.position.z - start_z)/1000).ToString()+" / "+Mathf.Round(wayLength/1000).ToString()+" km";
 		
         DistanceI.UpdateColor();
         if (!wasted)

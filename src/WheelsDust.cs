@@ -48,7 +48,7 @@ public class WheelsDust : MonoBehaviour
 			}
 			
 				emitters[cc].maxEmission = emission;
-				emitters[cc].minEmission = 1;
+				emitters[cc].minEmission = Mathf.Min(1, emission);
 			
 		}
 		

@@ -27,7 +27,7 @@ public abstract class CarController : MonoBehaviour
 		drivetrain.brake = brake;
 		// Steering turns the car about its up axis, faster with speed up to 10 m/s: 20 degrees a
 		// second at full lock.
-		transform.RotateAround(Vector3.up, steer * 2f * Mathf.Min(Mathf.Abs(drivetrain.velo), 10f) * Time.deltaTime);
+		transform.RotateAround(Vector3.up, steer * 2f * Mathf.Min(Mathf.Abs(drivetrain.velo), 10f) * Time.deltaTime * Mathf.Deg2Rad);
 	}
 
 	protected abstract void GetInput(out float throttleInput, out float brakeInput, out float steerInput, out float handbrakeInput, out float clutchInput, out bool startEngineInput, out int targetGear);

@@ -242,8 +242,8 @@ namespace UnityEngine
 
 		public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : rotation * translation;
 
-		// The old API: turns about an axis through its own position, by degrees.
-		public void RotateAround(Vector3 axis, float angle) => RotateAround(position, axis, angle);
+		// The old API: turns about an axis through its own position, by radians.
+		public void RotateAround(Vector3 axis, float angle) => RotateAround(position, axis, angle * Mathf.Rad2Deg);
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{

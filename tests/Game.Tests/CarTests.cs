@@ -80,6 +80,12 @@ public class CarTests : GameTest
 		Vector3[] after = Verts(w);
 		Assert.True(after[9].x > before[9].x, "left side dented");
 		Assert.True(after[8].z < before[8].z, "front dented");
+
+		// a mesh turned on the car is dented inward in its own space
+		MeshFilter mf = w.car.GetComponentsInChildren<MeshFilter>()[0];
+		mf.transform.localRotation = Quaternion.Euler(0, 180, 0);
+		cd.OnMeshForce(c + new Vector3(0, 0, -3), 0.5f, 1, Vector3.zero);
+		Assert.True(mf.mesh.vertices[8].z < after[8].z);
 	}
 }
 
@@ -94,13 +100,14 @@ public class DamageCameraNitroTests : GameTest
 		Vector3[] saved = mf.mesh.vertices;
 		Vector3 front = w.car.transform.position + new Vector3(0, 0, 3);
 		string[] Fires() => Find("Engine").GetComponentsInChildren<Transform>().Skip(1).Select(t => t.name).ToArray();
+		cd.OnMeshForce(front, 0, 1, Vector3.zero);
 		cd.OnMeshForce(front, 0.2f, 1, Vector3.zero);
 		cd.OnMeshForce(front, 0.5f, 1, Vector3.zero);
 		cd.OnMeshForce(front, 0.9f, 1, Vector3.zero);
 		cd.OnMeshForce(front, 0.5f, 1, Vector3.zero);
 		Assert.Equal(new[] { "Fire1(Clone)", "Fire2(Clone)", "Fire3(Clone)" }, Fires());
 		Assert.True(mf.mesh.vertices[8].z < saved[8].z - 0.3f);
-		Assert.True(mf.mesh.colors32[8].r < 255);
+		Assert.Equal(0, mf.mesh.colors32[8].r);
 		Assert.Equal(saved[0], mf.mesh.vertices[0]);
 		Assert.True(Find("Bumper").transform.localPosition.z < 2);
 
@@ -121,6 +128,9 @@ public class DamageCameraNitroTests : GameTest
 		Transform t = (Transform)Object.Instantiate(w.vehicle_sample[0], new Vector3(2, 0.2f, 100), Quaternion.identity);
 		MidatorCarDamage cd = t.GetComponent<MidatorCarDamage>();
 		t.GetComponent<Vehicle>().Init();
+		GameObject small = new GameObject("Small", typeof(MeshFilter));
+		small.transform.parent = t;
+		small.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new Vector3[4] };
 		Host.Frame();
 		MeshFilter mf = t.GetComponentsInChildren<MeshFilter>()[0];
 		Vector3[] before = mf.mesh.vertices;

@@ -23,6 +23,12 @@ public class RaceTests : GameTest
 		Assert.True(ax.Outside_meshes[0].enabled && !ax.Inside_meshes[0].enabled);
 		Assert.Equal(4, w.car.GetComponent<WheelsDust>().emitters.Length);
 		Assert.Equal(3, Find("Wheel_RR").GetComponentsInChildren<Transform>().Length);
+
+		// with no CarStartPos and no traffic the car starts in the first lane too
+		Host.Load("way1");
+		Find<Way>("way").vehicles = false;
+		Host.Frame();
+		Assert.Equal(new Vector3(2, 1, 0), Find("Player").transform.position);
 	}
 
 	[Fact]
@@ -116,6 +122,11 @@ public class RaceTests : GameTest
 		MidatorSmileStripe s = Find<MidatorSmileStripe>("SpeedIndicator");
 		Assert.True(s.fade1);
 		Assert.Equal(new Color(1, 0, 0), Find<Image>("SpeedIndicator").color);
+
+		// a car in a scene without "way" runs its frames
+		Find("way").name = "road";
+		Object.Instantiate(Resources.Load("Lancer"));
+		Host.Run(0.1f);
 	}
 
 	[Fact]
@@ -178,6 +189,10 @@ public class RaceTests : GameTest
 		new GameObject("Block", typeof(Collider)).transform.position = new Vector3(-10, 1, t.position.z + 20);
 		Host.Run(1);
 		Assert.True(veh.rigidbody.velocity.z < fast - 3);
+		// close to it, it creeps up and does not back away
+		Find("Block").transform.position = new Vector3(-10, 1, t.position.z + 12);
+		Host.Run(4);
+		Assert.InRange(veh.rigidbody.velocity.z, -1f, 1.5f);
 
 		w.car.transform.position = new Vector3(2, 1, t.position.z + 101);
 		Host.Frame();
@@ -202,15 +217,19 @@ public class RaceTests : GameTest
 	[Fact]
 	public void HudShowsSpeedGearAndDistance()
 	{
-		Way w = Race();
+		Host.Load("way1");
+		new GameObject("CarStartPos").transform.position = new Vector3(6, 0, 0);
+		Way w = Find<Way>("way");
+		w.vehicle_density_30m = 0;
+		Host.Frame();
 		Drivetrain dt = w.car.GetComponent<Drivetrain>();
 		Tap("UIGameControl", "ThrottleDown");
 		Host.Run(4);
 		Assert.Equal(Mathf.Round(dt.velo * 3.6f).ToString(), Find<TextFxNative>("t_speed").Text);
 		Assert.Equal((dt.gear - 1) + " / 5", Find<TextFxNative>("t_gear").Text);
-		Assert.Equal(Mathf.Round(w.car.transform.position.z) + " / 2 km", Find<TextFxNative>("t_distance").Text);
+		Assert.Equal(Mathf.Round((w.car.transform.position.z - 100) / 1000) + " / 2 km", Find<TextFxNative>("t_distance").Text);
 		Assert.Equal(dt.velo * 3.6f / 200, Find<Image>("SpeedIndicator").fillAmount, 3);
-		Assert.Equal(w.car.transform.position.z / 2000, Find<Image>("DistanceIndicator").fillAmount, 3);
+		Assert.Equal((w.car.transform.position.z - 100) / 2000, Find<Image>("DistanceIndicator").fillAmount, 3);
 	}
 
 	static string Finish(int level)

@@ -11,9 +11,9 @@ public class SceneryTests : GameTest
 		Host.Run(1);
 		float s = Time.timeSinceLevelLoad;
 		Assert.Equal(50 - s, Find("Fish").transform.position.z, 3);
-		Assert.Equal(s, Find("MidatorRotator").transform.eulerAngles.y, 3);
+		Assert.Equal(s * Mathf.Rad2Deg, Find("MidatorRotator").transform.eulerAngles.y, 3);
 		Assert.Equal(10 * s, Find("SimpleRotator").transform.eulerAngles.y, 3);
-		Assert.Equal(s, Find("WindmillRotor").transform.eulerAngles.z, 3);
+		Assert.Equal(s * Mathf.Rad2Deg, Find("WindmillRotor").transform.eulerAngles.z, 3);
 		Transform cam = Camera.main.transform;
 		Assert.Equal(-1, Vector3.Dot(Find("MidatorSprite").transform.forward, cam.forward), 3);
 		Transform veg = Find("MidatorVegetable").transform;
