@@ -159,17 +159,16 @@ public class AxisCarController : CarController
 		l = GameObject.Find("Light").light;
 		AccelForce = PlayerPrefs.GetFloat("AccelForce", 1f);
 		// Base input handling in Update runs only when a "way" object is in the scene.
-		isPlayable = (bool)GameObject.Find("way");
+		isPlayable = GameObject.Find("way");
 		// 0.0166666675 / 1 gives about 0.0167 per sample.
 		LowPassFilterFactor = AccelerometerUpdateInterval / LowPassKernelWidthInSeconds;
 		base.Start();
 		// The cubemap is looked up by the current level name and shared by all reflection
 		// materials.
 		Cubemap cubemap = (Cubemap)Resources.Load("Cubemaps/" + Application.loadedLevelName);
-		Material[] array = reflectionMaterials;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < reflectionMaterials.Length; i++)
 		{
-			array[i].SetTexture("_Cube", cubemap);
+			reflectionMaterials[i].SetTexture("_Cube", cubemap);
 		}
 		sc = (SoundController)base.gameObject.GetComponent(typeof(SoundController));
 		max_rpm_color = new Color(1f, 0f, 0f, 1f);
@@ -181,7 +180,7 @@ public class AxisCarController : CarController
 	public void Init()
 	{
 		Debug.Log(base.gameObject.name + ".Init");
-		if ((bool)GameObject.Find("way"))
+		if (GameObject.Find("way"))
 		{
 			hw = (Way)GameObject.Find("way").GetComponent(typeof(Way));
 		}
@@ -190,7 +189,7 @@ public class AxisCarController : CarController
 		tr = base.gameObject.transform;
 		SetCarLight(false, false, false);
 		cam = GameObject.Find("Camera").transform;
-		if ((bool)GameObject.Find("way"))
+		if (GameObject.Find("way"))
 		{
 			carcam = GameObject.Find("CarCam").transform;
 		}
@@ -250,20 +249,20 @@ public class AxisCarController : CarController
 				// Maps the top 20% of the rev range to a 0..1 fade. With maxRPM 8000 the stripe
 				// starts at 6400, and at 7200 the fade is 800 / 1600 = 0.5. It is cyan while nitro
 				// remains and red otherwise.
-				hw.SetStripeFade1(b: true, max_rpm_color_nitro, (dt.rpm - dt.maxRPM * 0.8f) / (dt.maxRPM * 0.2f));
+				hw.SetStripeFade1(fade1: true, max_rpm_color_nitro, (dt.rpm - dt.maxRPM * 0.8f) / (dt.maxRPM * 0.2f));
 			}
 			else
 			{
-				hw.SetStripeFade1(b: false, max_rpm_color_nitro, 0f);
+				hw.SetStripeFade1(fade1: false, max_rpm_color_nitro, 0f);
 			}
 		}
 		else if (dt.rpm > dt.maxRPM * 0.8f)
 		{
-			hw.SetStripeFade1(b: true, max_rpm_color, (dt.rpm - dt.maxRPM * 0.8f) / (dt.maxRPM * 0.2f));
+			hw.SetStripeFade1(fade1: true, max_rpm_color, (dt.rpm - dt.maxRPM * 0.8f) / (dt.maxRPM * 0.2f));
 		}
 		else
 		{
-			hw.SetStripeFade1(b: false, max_rpm_color, 0f);
+			hw.SetStripeFade1(fade1: false, max_rpm_color, 0f);
 		}
 	}
 
@@ -280,10 +279,9 @@ public class AxisCarController : CarController
 	private void UpdateReflections()
 	{
 		ComputeColor();
-		Material[] array = reflectionMaterials;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < reflectionMaterials.Length; i++)
 		{
-			array[i].SetColor("_ReflectColor", c);
+			reflectionMaterials[i].SetColor("_ReflectColor", c);
 		}
 	}
 
@@ -307,17 +305,15 @@ public class AxisCarController : CarController
 	{
 		if (Inside)
 		{
-			MeshRenderer[] inside_meshes = Inside_meshes;
-			foreach (MeshRenderer meshRenderer in inside_meshes)
+			foreach (MeshRenderer meshRenderer in Inside_meshes)
 			{
 				meshRenderer.enabled = enabled;
 			}
 			return;
 		}
-		MeshRenderer[] outside_meshes = Outside_meshes;
-		foreach (MeshRenderer meshRenderer2 in outside_meshes)
+		foreach (MeshRenderer meshRenderer in Outside_meshes)
 		{
-			meshRenderer2.enabled = enabled;
+			meshRenderer.enabled = enabled;
 		}
 	}
 
@@ -352,8 +348,8 @@ public class AxisCarController : CarController
 		{
 			lightMaterials[i].SetFloat("_EmissionLM", dash ? LightMaterialsEmissionK : 0f);
 		}
-		((Component)Spotlight).gameObject.SetActive(near);
-		((Component)SpotlightFar).gameObject.SetActive(far);
+		Spotlight.gameObject.SetActive(near);
+		SpotlightFar.gameObject.SetActive(far);
 	}
 
 	protected void GetPlayerInput(out float throttleInput, out float brakeInput, out float steerInput, out float handbrakeInput, out float clutchInput, out bool startEngineInput, out int targetGear)
@@ -415,7 +411,7 @@ public class AxisCarController : CarController
 			}
 			else
 			{
-				brakeInput = 0f - acc;
+				brakeInput = -acc;
 			}
 			if (Input.GetKeyUp(KeyCode.UpArrow))
 			{
@@ -550,24 +546,24 @@ public class AxisCarController : CarController
 		{
 			return;
 		}
-		Debug.Log("thisCollider:" + ((Component)collision.contacts[0].thisCollider).gameObject.tag);
+		Debug.Log("thisCollider:" + collision.contacts[0].thisCollider.gameObject.tag);
 		Debug.Log("orherCollider:" + collision.contacts[0].otherCollider);
-		Debug.Log("orherCollider.layer=" + ((Component)collision.contacts[0].otherCollider).gameObject.layer);
-		float num = 1f;
-		if (((Component)collision.contacts[0].otherCollider).gameObject.layer == 8)
+		Debug.Log("orherCollider.layer=" + collision.contacts[0].otherCollider.gameObject.layer);
+		float kf = 1f;
+		if (collision.contacts[0].otherCollider.gameObject.layer == 8)
 		{
-			num = 0.01f;
+			kf = 0.01f;
 			Debug.Log("kf is low!");
 		}
-		Vector3 vector = num * collision.relativeVelocity;
-		Vector3 vector2 = base.transform.position - collision.contacts[0].point;
+		Vector3 relVel = kf * collision.relativeVelocity;
+		Vector3 impactDir = base.transform.position - collision.contacts[0].point;
 		// The layer factor is applied to the relative velocity and again here, so it counts twice.
 		// On layer 8 the impact is scaled by 0.01 × 0.01 = 0.0001. The dot product keeps only the
 		// part of the hit along the contact normal, so glancing hits score low.
-		float num2 = num * vector.magnitude * Vector3.Dot(collision.contacts[0].normal, vector2.normalized);
+		float power = kf * relVel.magnitude * Vector3.Dot(collision.contacts[0].normal, impactDir.normalized);
 		// Only a hit on a collider tagged "Core" with a score above 20 ends the run. Every other
 		// contact returns here.
-		if (!(((Component)collision.contacts[0].thisCollider).gameObject.tag == "Core") || !(num2 > 20f))
+		if (collision.contacts[0].thisCollider.gameObject.tag != "Core" || power <= 20f)
 		{
 			return;
 		}
@@ -576,8 +572,8 @@ public class AxisCarController : CarController
 		gameCamera.col2 = tr;
 		gameCamera.FlyAhead();
 		wasted = true;
-		UIGameControl uIGameControl = (UIGameControl)GameObject.Find("UIGameControl").GetComponent(typeof(UIGameControl));
-		uIGameControl.SwitchMode(UIGameControl.UIControlMode.ucmWasted);
+		UIGameControl ugc = (UIGameControl)GameObject.Find("UIGameControl").GetComponent(typeof(UIGameControl));
+		ugc.SwitchMode(UIGameControl.UIControlMode.ucmWasted);
 		// Automatic shifting and auto-reverse are switched off so the drivetrain stops changing
 		// gear after the crash.
 		Drivetrain drivetrain = (Drivetrain)base.gameObject.GetComponent(typeof(Drivetrain));

@@ -373,10 +373,10 @@ public class Way : MonoBehaviour
     /// <summary>
     /// proportion 0 gives the stripe's default color and 1 gives fadeColor.
     /// </summary>
-    public void SetStripeFade1(bool b, Color fadeColor,float proportion)
+    public void SetStripeFade1(bool fade1, Color fadeColor,float proportion)
     {
 
-        SpeedI.fade1 = b;
+        SpeedI.fade1 = fade1;
         SpeedI.fadeColor1 = Color.Lerp(SpeedI.defaultColor, fadeColor, proportion);
     }
 	
