@@ -74,10 +74,10 @@ public class Menu : MonoBehaviour {
 
 		//bugatti special case
 		if (CarNames[CarNumber] == "Bugatti") {
-			MidatorOpeningParts eo = (MidatorOpeningParts)(GameObject.Find("Spoiler").GetComponent(typeof(MidatorOpeningParts)));
-			eo.Open();
-			MidatorOpeningParts eo2 = (MidatorOpeningParts)(GameObject.Find("Spoiler2").GetComponent(typeof(MidatorOpeningParts)));
-			eo2.Open();
+			MidatorOpeningParts spoiler = (MidatorOpeningParts)(GameObject.Find("Spoiler").GetComponent(typeof(MidatorOpeningParts)));
+			spoiler.Open();
+			MidatorOpeningParts spoiler2 = (MidatorOpeningParts)(GameObject.Find("Spoiler2").GetComponent(typeof(MidatorOpeningParts)));
+			spoiler2.Open();
 			// The Bugatti stays locked unless the "Bugatti" pref is 1. While locked, the lock
 			// button replaces the select and cars buttons.
 			btnCarIsLocked.gameObject.SetActive(!(PlayerPrefs.GetInt("Bugatti", 0) == 1));
@@ -170,8 +170,8 @@ public class Menu : MonoBehaviour {
 			if (Time.time - lastAdTime > 120f)
 			{
 
-				MidatorAppoDeal ea = (MidatorAppoDeal)(GameObject.Find("MidatorAppodeal").GetComponent(typeof(MidatorAppoDeal)));
-				ea.ShowInterstitialAd();
+				MidatorAppoDeal ads = (MidatorAppoDeal)(GameObject.Find("MidatorAppodeal").GetComponent(typeof(MidatorAppoDeal)));
+				ads.ShowInterstitialAd();
 				PlayerPrefs.SetFloat("lastAdTime", Time.time);
 			}
 

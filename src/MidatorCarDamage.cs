@@ -52,7 +52,7 @@ public class MidatorCarDamage : MonoBehaviour
             for (var i = 0; i < verts.Length; i++)
             {
                 colors[i] = new Color32(255, 255, 255, 255);
-                vertIntegrity[mf][i] = (byte)255;
+                vertIntegrity[mf][i] = 255;
             }
             mf.mesh.colors32 = colors;
         }
@@ -313,11 +313,11 @@ private void SaveVerts()
         }
 
 
-        GameObject Engine = (GameObject)Instantiate(Resources.Load(fire_name), tr.FindChild("Engine").position, Quaternion.identity);
+        GameObject fire = (GameObject)Instantiate(Resources.Load(fire_name), tr.FindChild("Engine").position, Quaternion.identity);
 
         // Parented to Engine so the fire follows the car.
-        Engine.transform.parent = tr.FindChild("Engine");
-        Engine.transform.localPosition = new Vector3(0, 0, 0);
+        fire.transform.parent = tr.FindChild("Engine");
+        fire.transform.localPosition = new Vector3(0, 0, 0);
 	}
 
 

@@ -138,14 +138,14 @@ public class Way : MonoBehaviour
 		}
 		
 
-		if ((bool)GameObject.Find("view_obtacle")) {
+		if (GameObject.Find("view_obtacle")) {
 			far_forest_obtacle ffo = (far_forest_obtacle)GameObject.Find ("view_obtacle").GetComponent (typeof(far_forest_obtacle));
 			ffo.car = car.transform;
 		}
 
-		MidatorCarDamage ecd = (MidatorCarDamage)car.GetComponent (typeof(MidatorCarDamage));
-        if ((bool)ecd)
-            ecd.Init();
+		MidatorCarDamage cd = (MidatorCarDamage)car.GetComponent (typeof(MidatorCarDamage));
+        if (cd)
+            cd.Init();
 
 		// camera
 		gcam.InitCamera();
@@ -174,15 +174,10 @@ public class Way : MonoBehaviour
             if (t > this.max_right) this.max_right = t;
         }
 
-        if ((bool)GameObject.Find("CarStartPos"))
+        if (GameObject.Find("CarStartPos"))
             car.transform.position = new Vector3(GameObject.Find("CarStartPos").transform.position.x, 0, 100) + Vector3.up;
         else
-        {
-            if (vehicles)
-                car.transform.position = new Vector3(GameObject.Find("vp1").transform.position.x, 0, 0) + Vector3.up;
-            else
-                car.transform.position = new Vector3(GameObject.Find("vp1").transform.position.x, 0, 0) + Vector3.up;
-        }
+            car.transform.position = new Vector3(GameObject.Find("vp1").transform.position.x, 0, 0) + Vector3.up;
         ax = (AxisCarController)car.GetComponent(typeof(AxisCarController));
         dt = (Drivetrain)car.GetComponent(typeof(Drivetrain));
         // Taken after positioning, so the finish check measures distance from the actual start.
@@ -199,8 +194,8 @@ public class Way : MonoBehaviour
 
         DistanceI.Min = 0;
         DistanceI.Max = wayLength;
-        MidatorNitroControl xnc = (MidatorNitroControl)car.GetComponent(typeof(MidatorNitroControl));
-        SpeedI.Min = 0; SpeedI.Max = xnc.top_speed_simple;
+        MidatorNitroControl nc = (MidatorNitroControl)car.GetComponent(typeof(MidatorNitroControl));
+        SpeedI.Min = 0; SpeedI.Max = nc.top_speed_simple;
 
         Transform sun = GameObject.Find("Light").transform;
 
@@ -215,10 +210,10 @@ public class Way : MonoBehaviour
 		
 		cops.SetPlayer(car);
 
-        if ((bool)GameObject.Find("AddWheelDustToPlayer"))
+        if (GameObject.Find("AddWheelDustToPlayer"))
 			AddWheelDustToPlayer ();
 		
-		if ((bool)GameObject.Find("AddWheelPSToPlayer"))
+		if (GameObject.Find("AddWheelPSToPlayer"))
 			AddWheelPSToPlayer ();
 	}
 	
@@ -492,9 +487,7 @@ public class Way : MonoBehaviour
 	}
 	
 	int newVehNumber() {
-		int nn = Random.Range(0,vehicle_sample.Length);
-
-		return nn;
+		return Random.Range(0,vehicle_sample.Length);
 	}
 	
 	void AddWheelDustToPlayer()
